@@ -37,7 +37,7 @@ class FromListSample
 
     int d;
     // The count passed must match the number of filled entries in list.
-    d= InitList (20, list);
+    d= InitList (list.Length, list);
     // Only a positive result counts as a handle, so CloseH runs only on this branch.
     if (d > 0)
     {  
