@@ -35,21 +35,21 @@ class FromListSample
     list[18]="b90";
     list[19]="b100";
 
-    int d;
+    int handle;
     // The count passed must match the number of filled entries in list.
-    d= InitList (list.Length, list);
+    handle= InitList (list.Length, list);
     // Only a positive result counts as a handle, so CloseH runs only on this branch.
-    if (d > 0)
+    if (handle > 0)
     {  
     Console.WriteLine("Line\tValue");
 
     for (int i=0; i< 20; i++)
     { 
-    // Twenty draws, one per table row, all from handle d.
-    Console.WriteLine("{0}\t{1}", i+1, ListValue (d, 0));
+    // Twenty draws, one per table row, all from this handle.
+    Console.WriteLine("{0}\t{1}", i+1, ListValue (handle, 0));
     }
 
-    CloseH(d);
+    CloseH(handle);
     }
 
     else
